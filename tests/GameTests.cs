@@ -6,7 +6,7 @@ using Xunit;
 // The engine stand-in's state is static.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class GameTests
+public class GameTests : System.IDisposable
 {
 	static readonly Vector2 Right = new Vector2(720, 320), Left = new Vector2(240, 320);
 	readonly StringWriter speaker = new StringWriter();
@@ -18,6 +18,11 @@ public class GameTests
 		Host.Reset();
 		UnityEngine.Random.seed = 7;
 		System.Console.SetOut(speaker);
+	}
+	
+	public void Dispose()
+	{
+		File.Delete(Host.prefsFile);
 	}
 	
 	// The gameplay scene, counted down and running, with the start enemies taken out.

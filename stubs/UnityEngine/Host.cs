@@ -97,7 +97,7 @@ namespace UnityEngine
 		// Awake once on each behaviour of an active object and its children, unless a scene is being built.
 		internal static void Wake(GameObject go)
 		{
-			if(building || !go.active || go.destroyed)
+			if(building || !go.active)
 				return;
 			foreach(Component c in go.components.ToArray())
 			{
@@ -119,7 +119,7 @@ namespace UnityEngine
 			MethodInfo method;
 			if(!messages.TryGetValue(key, out method))
 				messages[key] = method = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if(method == null || (args.Length == 0 && method.GetParameters().Length > 0))
+			if(method == null)
 				return;
 			IEnumerator routine = method.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null) as IEnumerator;
 			if(routine != null)
@@ -138,7 +138,7 @@ namespace UnityEngine
 		
 		static bool Alive(MonoBehaviour b)
 		{
-			return !b.destroyed && !b.gameObject.destroyed && b.gameObject.active && b.enabled;
+			return !b.gameObject.destroyed && b.gameObject.active && b.enabled;
 		}
 		
 		static void Call(string message)
@@ -173,7 +173,7 @@ namespace UnityEngine
 		static void Enter(Collider self, Collider other)
 		{
 			foreach(Component c in self.gameObject.components.ToArray())
-				if(c is MonoBehaviour && Alive((MonoBehaviour)c) && other.gameObject.active && !other.gameObject.destroyed)
+				if(c is MonoBehaviour && Alive((MonoBehaviour)c))
 					Send((MonoBehaviour)c, "OnTriggerEnter", other);
 		}
 	}

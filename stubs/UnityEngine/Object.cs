@@ -25,22 +25,14 @@ namespace UnityEngine
 		
 		public static void Destroy(Object obj)
 		{
-			GameObject go = obj as GameObject;
-			if(go == null)
-			{
-				Component c = (Component)obj;
-				c.gameObject.components.Remove(c);
-				c.destroyed = true;
-				return;
-			}
+			GameObject go = (GameObject)obj;
 			go.transform.parent = null;
 			go.Remove();
 		}
 		
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject go = target as GameObject ?? ((Component)target).gameObject;
-			go.kept = true;
+			((GameObject)target).kept = true;
 		}
 		
 		public static Object FindObjectOfType(Type type)

@@ -59,24 +59,24 @@ public class GameScene
 		
 		MainScript main = scene.main;
 		main.myCam = scene.rig;
-		GameObject trap = Spawned("TrapBase", "Untagged", null);
+		GameObject trap = Spawned("TrapBase", "Untagged", 0, 0);
 		trap.AddComponent<Animation>();
 		Box(Make("Trap", trap.transform, 0, 0), "Trap", 2, 1);
-		main.obstacles = new GameObject[] { Spawned("Block", "Obstacle", new Vector3(2, 2, 2)), trap };
-		main.coinPrefab = Spawned("Coin", "Coin", new Vector3(1, 1, 1));
-		main.bulletPrefab = Spawned("Bullet", "Bullet", new Vector3(1, 0.5f, 1));
+		main.obstacles = new GameObject[] { Spawned("Block", "Obstacle", 2, 2), trap };
+		main.coinPrefab = Spawned("Coin", "Coin", 1, 1);
+		main.bulletPrefab = Spawned("Bullet", "Bullet", 1, 0.5f);
 		main.bulletPrefab.AddComponent<BulletScript>().bulletSpeed = 1;
-		main.rollingStone = Spawned("Rock", "Rock", new Vector3(2, 2, 2));
+		main.rollingStone = Spawned("Rock", "Rock", 2, 2);
 		main.rollingStone.GetComponent<ObjectSpawned>().isRollingObject = true;
 		main.rollingStone.GetComponent<ObjectSpawned>().rollingSpeed = 10;
 		Make("Stone", main.rollingStone.transform, 0, 0);
-		main.enemies = new GameObject[] { Enemy("Enemy", 3, new Vector3(2, 3, 2)), Enemy("UFO", 1, new Vector3(3, 2, 2)) };
+		main.enemies = new GameObject[] { Enemy("Enemy", 3, 2, 3), Enemy("UFO", 1, 3, 2) };
 		main.enemies[1].GetComponent<EnemyBehaviour>().walkingEnemy = false;
-		main.gunPickupPrefab = Spawned("GunPickup", "Untagged", null);
+		main.gunPickupPrefab = Spawned("GunPickup", "Untagged", 0, 0);
 		Box(Make("Gun", main.gunPickupPrefab.transform, 0, 0), "Gun", 1, 1);
-		main.deathFXPrefab = Spawned("DeathFX", "Untagged", null);
-		main.coinFXPrefab = Spawned("CoinFX", "Untagged", null);
-		foreach(GameObject prefab in new GameObject[] { main.obstacles[0], trap, main.coinPrefab, main.bulletPrefab, main.rollingStone, main.enemies[0], main.enemies[1], main.gunPickupPrefab, main.deathFXPrefab, main.coinFXPrefab })
+		main.deathFXPrefab = Spawned("DeathFX", "Untagged", 0, 0);
+		main.coinFXPrefab = Spawned("CoinFX", "Untagged", 0, 0);
+		foreach(GameObject prefab in new GameObject[] { main.obstacles[0], main.obstacles[1], main.coinPrefab, main.bulletPrefab, main.rollingStone, main.enemies[0], main.enemies[1], main.gunPickupPrefab, main.deathFXPrefab, main.coinFXPrefab })
 			Host.Prefab(prefab);
 		main.startEnemies = new GameObject[2];
 		for(int i = 0; i < 2; i++)
@@ -125,21 +125,21 @@ public class GameScene
 		return clip;
 	}
 	
-	// A spawned object, which ObjectSpawned removes once passed; with a size it is a box.
-	static GameObject Spawned(string name, string tag, Vector3? size)
+	// A spawned object, which ObjectSpawned removes once passed; with a width it is a box.
+	static GameObject Spawned(string name, string tag, float width, float height)
 	{
 		GameObject go = Make(name, null, 0, 0);
 		go.tag = tag;
 		go.AddComponent<ObjectSpawned>();
-		if(size != null)
-			go.AddComponent<Collider>().size = size.Value;
+		if(width > 0)
+			Box(go, tag, width, height);
 		return go;
 	}
 	
-	static GameObject Enemy(string name, int hitsToDie, Vector3 size)
+	static GameObject Enemy(string name, int hitsToDie, float width, float height)
 	{
 		GameObject go = Make(name, null, 0, 0);
-		Box(go, name, size.x, size.y);
+		Box(go, name, width, height);
 		go.AddComponent<EnemyBehaviour>().hitsToDie = hitsToDie;
 		go.AddComponent<AudioSource>().clip = Clip(name + " sound");
 		Make("Mesh", go.transform, 0, 0).AddComponent<Animation>();

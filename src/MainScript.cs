@@ -170,11 +170,11 @@ public class MainScript : MonoBehaviour
 	
 	public void SpawnObjectsInWorld( Vector3 _pos )
 	{
-		if(numPFGenerated % waveChangeThreshold == 0)
+		if(numPFGenerated == waveChangeThreshold)
 		{
 			// waveSpawned flips between 1 and -1 to swap wave types.
 			waveSpawned = waveSpawned * -1;
-			waveChangeThreshold = Random.Range(14, 20);
+			waveChangeThreshold = numPFGenerated + Random.Range(14, 20);
 		}
 		
 		if(waveSpawned == 1)

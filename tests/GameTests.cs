@@ -87,7 +87,7 @@ public class GameTests : System.IDisposable
 	public void J3_SpawnsInWaves()
 	{
 		Running();
-		var switches = new System.Collections.Generic.List<int> { 0 };
+		var switches = new System.Collections.Generic.List<int>();
 		for(int i = 0; i < 120; i++)
 		{
 			int wave = game.main.waveSpawned;
@@ -97,9 +97,9 @@ public class GameTests : System.IDisposable
 				switches.Add(game.main.numPFGenerated);
 		}
 		// The first wave ends at platform 25 to 33, each later one lasts 14 to 19 platforms.
-		Assert.InRange(switches[1], 25, 33);
-		Assert.True(switches.Count > 3);
-		for(int i = 2; i < switches.Count; i++)
+		Assert.InRange(switches[0], 25, 33);
+		Assert.True(switches.Count > 2);
+		for(int i = 1; i < switches.Count; i++)
 			Assert.InRange(switches[i] - switches[i - 1], 14, 19);
 		foreach(string tag in new[] { "Coin", "Obstacle", "Trap", "Rock", "Enemy", "UFO" })
 			Assert.NotEmpty(Tagged(tag));

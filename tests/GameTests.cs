@@ -52,7 +52,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J1_CountdownThenRun()
+	public void CountdownThenRun()
 	{
 		game = GameScene.Build();
 		Host.Run(0.1f);
@@ -69,7 +69,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J2_RigScrollsAndPlatformsMoveAhead()
+	public void RigScrollsAndPlatformsMoveAhead()
 	{
 		Running();
 		game.main.numPFGenerated = 10;
@@ -84,7 +84,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J3_SpawnsInWaves()
+	public void SpawnsInWaves()
 	{
 		Running();
 		var switches = new System.Collections.Generic.List<int>();
@@ -107,7 +107,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J4_JumpOnTheRightHalf()
+	public void JumpOnTheRightHalf()
 	{
 		Running();
 		Host.Step(null, Right);
@@ -122,7 +122,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J5_ShootOnTheLeftHalf()
+	public void ShootOnTheLeftHalf()
 	{
 		Running();
 		Host.Step(null, Left);
@@ -150,7 +150,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J6_EnemiesWalkTakeHitsAndDie()
+	public void EnemiesWalkTakeHitsAndDie()
 	{
 		Running();
 		GameObject enemy = Spawn(game.main.enemies[0], 50);
@@ -174,7 +174,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J7_RocksRollAndPassedObjectsGo()
+	public void RocksRollAndPassedObjectsGo()
 	{
 		Running();
 		game.main.camSpeed = 0;
@@ -201,7 +201,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J8_CoinsAndGunPickups()
+	public void CoinsAndGunPickups()
 	{
 		Running();
 		GameObject coin = game.main.coinPoolParty[0];
@@ -227,7 +227,7 @@ public class GameTests : System.IDisposable
 	[InlineData("Rock")]
 	[InlineData("Enemy")]
 	[InlineData("UFO")]
-	public void J9_DeathOnAHit(string name)
+	public void DeathOnAHit(string name)
 	{
 		Running();
 		GameObject thing = Spawn(game.main.obstacles.Concat(game.main.enemies).Append(game.main.rollingStone).First(p => p.name == name), 0);
@@ -243,7 +243,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J10_GameOverScoresAndKeepsTheBest()
+	public void GameOverScoresAndKeepsTheBest()
 	{
 		PlayerPrefs.SetInt("GLStars", 5);
 		Running();
@@ -262,7 +262,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J11_PauseStopsTheRunAndItsTime()
+	public void PauseStopsTheRunAndItsTime()
 	{
 		Running();
 		Host.Step(null, Left);
@@ -283,7 +283,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J12_MusicEffectsAndMuteToggles()
+	public void MusicEffectsAndMuteToggles()
 	{
 		game = GameScene.Build();
 		Assert.EndsWith("sound: menu music\n  sound: gameplay music\n", Heard());
@@ -302,7 +302,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J13_JumpTuningPanel()
+	public void JumpTuningPanel()
 	{
 		game = GameScene.Build();
 		TestingPlayerJumpScript panel = new GameObject("JumpPanel").AddComponent<TestingPlayerJumpScript>();
@@ -319,7 +319,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J14_SimpleControllerJumps()
+	public void SimpleControllerJumps()
 	{
 		GameObject player = new GameObject("Player");
 		player.AddComponent<CharacterController>();
@@ -333,7 +333,7 @@ public class GameTests : System.IDisposable
 	}
 	
 	[Fact]
-	public void J15_ViewportFitsBetweenTwoPoints()
+	public void ViewportFitsBetweenTwoPoints()
 	{
 		GameObject main = new GameObject("Main Camera");
 		main.tag = "MainCamera";

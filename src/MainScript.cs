@@ -91,9 +91,7 @@ public class MainScript : MonoBehaviour
 	
 	public void GenerateCoins( Vector3 _pos )
 	{
-		float val = Random.value;
-		
-		if(val > 0.65F)
+		if(Random.value > 0.65F)
 		{
 			GeneratePatternCoins( _pos );
 		}
@@ -130,7 +128,7 @@ public class MainScript : MonoBehaviour
 				if( !coin.active )
 				{
 					// PingPong over i = 0..4 gives 0,1,2,1,0, so heights 4,6,8,6,4 form an arc.
-					coin.transform.position = new Vector3( _pos.x - i * 3.2f, Mathf.PingPong((float)i, 2) * 2 + 4, _pos.z );
+					coin.transform.position = new Vector3( _pos.x - i * 3.2f, Mathf.PingPong(i, 2) * 2 + 4, _pos.z );
 					coin.SetActiveRecursively(true);
 					break;
 				}

@@ -43,10 +43,10 @@ public class EnvironmentDestroyer : MonoBehaviour
 		// also catches a theme change triggered by another platform.
 		if(ms.PlatformChange() || pfMeshIdx != ms.platformMode)
 		{
-			int x = pfMeshIdx;
+			int oldMeshIdx = pfMeshIdx;
 			pfMeshIdx = ms.platformMode;
 			
-			pfMeshes[x].SetActiveRecursively(false);
+			pfMeshes[oldMeshIdx].SetActiveRecursively(false);
 			pfMeshes[pfMeshIdx].SetActiveRecursively(true);
 		}
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 public class AudioManager : MonoBehaviour 
 {
 	private AudioSource thisAudio;
-	private AudioSource oneShotAudioGO;
+	private AudioSource oneShotAudio;
 
 	public AudioClip[] oneShotClips;
 	public AudioClip gamePlayMusic;
@@ -23,7 +23,7 @@ public class AudioManager : MonoBehaviour
 	{
 		thisAudio = gameObject.audio;
 		// Effects play on the first child's AudioSource, so they mute separately from the music.
-		oneShotAudioGO = gameObject.transform.GetChild(0).audio;
+		oneShotAudio = gameObject.transform.GetChild(0).audio;
 
 		// A stored 1 means muted; a missing key reads as 0, so sound is on by default.
 		if(PlayerPrefs.GetInt("MusicToggle") == 1)
@@ -35,9 +35,9 @@ public class AudioManager : MonoBehaviour
 		}
 
 		if(PlayerPrefs.GetInt("SoundToggle") == 1)
-			oneShotAudioGO.mute = true;
+			oneShotAudio.mute = true;
 		else
-			oneShotAudioGO.mute = false;
+			oneShotAudio.mute = false;
 	}
 	
 	void Update () 
@@ -49,47 +49,47 @@ public class AudioManager : MonoBehaviour
 	{
 		// Each effect method uses a fixed index, so oneShotClips needs at least nine clips in this
 		// order.
-		oneShotAudioGO.PlayOneShot(oneShotClips[0]);
+		oneShotAudio.PlayOneShot(oneShotClips[0]);
 	}
 
 	public void PlayerJumpSound()
 	{
-		oneShotAudioGO.PlayOneShot(oneShotClips[1]);
+		oneShotAudio.PlayOneShot(oneShotClips[1]);
 	}
 
 	public void BulletShootSound()
 	{
-		oneShotAudioGO.PlayOneShot(oneShotClips[2]);
+		oneShotAudio.PlayOneShot(oneShotClips[2]);
 	}
 
 	public void GameOverSound()
 	{
-		oneShotAudioGO.PlayOneShot(oneShotClips[3]);
+		oneShotAudio.PlayOneShot(oneShotClips[3]);
 	}
 
 	public void CounterSound()
 	{
-		oneShotAudioGO.PlayOneShot(oneShotClips[4]);
+		oneShotAudio.PlayOneShot(oneShotClips[4]);
 	}
 	
 	public void EnemyDeathSound()
 	{
-		oneShotAudioGO.PlayOneShot(oneShotClips[5]);
+		oneShotAudio.PlayOneShot(oneShotClips[5]);
 	}
 
 	public void UFODeathSound()
 	{
-		oneShotAudioGO.PlayOneShot(oneShotClips[6]);
+		oneShotAudio.PlayOneShot(oneShotClips[6]);
 	}
 
 	public void StarCollectSound()
 	{
-		oneShotAudioGO.PlayOneShot(oneShotClips[7]);
+		oneShotAudio.PlayOneShot(oneShotClips[7]);
 	}
 
 	public void BulletPickupSound()
 	{
-		oneShotAudioGO.PlayOneShot(oneShotClips[8]);
+		oneShotAudio.PlayOneShot(oneShotClips[8]);
 	}
 
 	/// <summary>
@@ -109,7 +109,7 @@ public class AudioManager : MonoBehaviour
 	/// </summary>
 	public void SoundToggle(bool _value)
 	{
-		oneShotAudioGO.mute = _value;
+		oneShotAudio.mute = _value;
 		PlayerPrefs.SetInt("SoundToggle", _value ? 1 : 0);
 	}
 

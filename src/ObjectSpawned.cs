@@ -10,18 +10,18 @@ public class ObjectSpawned : MonoBehaviour
 	
 	private ScoreManager scoreManager;
 	
-	private bool isCoinBool;
+	private bool isCoin;
 	
 	void Awake()
 	{
 		// Coins are pooled, so they are deactivated rather than destroyed when passed.
 		if( gameObject.tag == "Coin")
 		{
-			isCoinBool = true;
+			isCoin = true;
 		}
 		else
 		{
-			isCoinBool = false;
+			isCoin = false;
 		}
 		
 		// A stored SoundToggle of 1 means sound is off.
@@ -64,7 +64,7 @@ public class ObjectSpawned : MonoBehaviour
 			//Destroy the object
 			if(gameObject.transform.position.x < mainPlayer.position.x - 20.0f)
 			{
-				if(isCoinBool)
+				if(isCoin)
 				{
 					gameObject.SetActiveRecursively(false);
 				}
